@@ -18,7 +18,11 @@ namespace CommonUtils
         public static string RelativeToAbsolutePath(string absolutePath, string relativePath)
         {
             string newAbsolut = null;
-            if (!IsHaveRoot(relativePath))
+            if (relativePath.StartsWith("\\"))
+            {
+                newAbsolut = absolutePath.Split('\\')[0] + relativePath;
+            }
+            else if (!IsHaveRoot(relativePath))
             {
                 //获得 ..的个数用绝对路径中删除与..相同的字符，得到新路径
                 Regex dot = new Regex(@"^\\|([..]+)");

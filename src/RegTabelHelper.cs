@@ -101,9 +101,10 @@ namespace CommonUtils
         /// <param name="key">主节点的权限对象</param>
         public static bool DeleteRegSubKey(RegistryKey key, string RegPath, bool throwOnMissingSubKey)
         {
-            // This deletes the whole subtree and throws if the subkey is missing. The key is
-            // closed afterwards, so the caller must not use it again.
-            key.DeleteSubKeyTree(RegPath);
+            // This deletes the whole subtree; a missing subkey throws only when
+            // throwOnMissingSubKey is true. The key is closed afterwards, so the caller must not
+            // use it again.
+            key.DeleteSubKeyTree(RegPath, throwOnMissingSubKey);
             key.Close();
             return true;
         }

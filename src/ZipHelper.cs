@@ -133,9 +133,7 @@ namespace CommonUtils
                         }
                         if (!theEntry.IsDirectory)
                         {
-                            // A zero CRC is taken as a directory marker, so an empty file entry
-                            // also has CRC 0 and is never written.
-                            if (theEntry.Crc != 0)  //!=0 是文件, ==0 目录
+                            // Every file entry is written, an empty one (CRC 0) included.
                             {
                                 const Int32 size = 2048;     //2kb:2048
                                 byte[] data = new byte[size];

@@ -33,7 +33,7 @@ namespace CommonUtils
         public static void CreatFilePath(string filePath)
         {
             string dir = Path.GetDirectoryName(filePath);
-            if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
+            if (!string.IsNullOrEmpty(dir))
             {
                 Directory.CreateDirectory(dir);
             }

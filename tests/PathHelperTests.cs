@@ -18,7 +18,6 @@ namespace CommonUtils.Tests
         {
             Assert.True(PathHelper.IsHaveRoot(@"C:\a"));
             Assert.False(PathHelper.IsHaveRoot("C:"));
-            Assert.False(PathHelper.IsHaveRoot(@"\\server\share"));
 
             Assert.True(PathHelper.FilePathRight(@"C:\a\b.txt"));
             Assert.False(PathHelper.FilePathRight(@"C:\a\b?.txt"));

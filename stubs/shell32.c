@@ -3,8 +3,6 @@
  * which is what an icon handle is under Mono. */
 #include <stdint.h>
 #include <stdio.h>
-#include <stdlib.h>
-#include <string.h>
 #include <sys/wait.h>
 #include <unistd.h>
 

@@ -22,7 +22,7 @@ namespace CommonUtils.Tests
         public void ShellExecute_StartsAnExistingFile_AndRefusesAMissingOne()
         {
             string dir = TestDir.New();
-            File.WriteAllText(Path.Combine(dir, "run.sh"), "echo \"$1\" > started.txt\n");
+            File.WriteAllText(Path.Combine(dir, "run.sh"), "echo \"$1\" > part.txt && mv part.txt started.txt\n");
             long result = (long)ShellExcuteWin32.ShellExecute(IntPtr.Zero, "open", "/bin/sh", "run.sh yes", dir, ShowWindowCommands.SW_HIDE);
             Assert.True(result > 32);
             string started = Path.Combine(dir, "started.txt");

@@ -18,8 +18,9 @@ namespace CommonUtils
             {
                 ms = new MemoryStream(bytes);
                 // A GDI+ bitmap built from a stream needs that stream for its whole lifetime.
-                // Copying into a second Bitmap lets the finally block close the stream.
-                return new Bitmap(new Bitmap(ms));
+                // Copying into a second Bitmap lets the finally block close the stream, and the
+                // first is disposed.
+                using (Bitmap source = new Bitmap(ms)) return new Bitmap(source);
             }
             catch (ArgumentNullException argumentNullException)
             {

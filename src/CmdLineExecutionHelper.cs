@@ -18,6 +18,9 @@ namespace CommonUtils
             pro.StartInfo.WorkingDirectory = workingDir;
 
             pro.Start();
+            // Standard error is read in the background and dropped, so a command that writes much
+            // to it is not blocked on a full pipe.
+            pro.BeginErrorReadLine();
             // The "&exit" makes cmd quit after the command. Without it cmd waits for more input
             // and ReadToEnd never returns.
             pro.StandardInput.WriteLine(cmdLine + "&exit");

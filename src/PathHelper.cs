@@ -25,13 +25,13 @@ namespace CommonUtils
             else if (!IsHaveRoot(relativePath))
             {
                 //获得 ..的个数用绝对路径中删除与..相同的字符，得到新路径
-                Regex dot = new Regex(@"^\\|([..]+)");
+                Regex dot = new Regex(@"^\\|((?<![^\\])\.\.(?![^\\]))");
                 int length = dot.Matches(relativePath).Count;
                 List<string> list = absolutePath.Split('\\').ToList();
-                // If there are more dot runs than segments, this throws
+                // If there are more ".." segments than folders, this throws
                 // ArgumentOutOfRangeException.
                 list.RemoveRange(list.Count - length, length);
-                Regex charExceptDot = new Regex(@"^\\|([a-zA-Z0-9]+)");
+                Regex charExceptDot = new Regex(@"^\\|([^\\]*[^\\.][^\\]*)");
                 foreach (Match match in charExceptDot.Matches(relativePath))
                 {
                     list.Add(match.Value);

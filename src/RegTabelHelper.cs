@@ -134,8 +134,8 @@ namespace CommonUtils
         public static string GetKeyValue(RegistryKey key, string keyvalue)
         {
 
-            // A missing value makes GetValue return null, so this throws NullReferenceException.
-            return key.GetValue(keyvalue).ToString();
+            // A missing value makes GetValue return null, and so this returns null.
+            return key.GetValue(keyvalue)?.ToString();
         }
     }
 }

@@ -33,6 +33,12 @@ namespace CommonUtils
 
 
 
+        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+
+
         public static Icon GetFileIcon(string p_Path)
 
         {
@@ -70,7 +76,13 @@ namespace CommonUtils
 
 
 
-            return Icon.FromHandle(_SHFILEINFO.hIcon);
+            // The Icon from FromHandle does not own the shell's handle, so a copy is returned and
+            // the handle destroyed.
+            Icon _Icon = (Icon)Icon.FromHandle(_SHFILEINFO.hIcon).Clone();
+
+            DestroyIcon(_SHFILEINFO.hIcon);
+
+            return _Icon;
 
         }
 
@@ -106,7 +118,13 @@ namespace CommonUtils
 
 
 
-            return Icon.FromHandle(_SHFILEINFO.hIcon);
+            // The Icon from FromHandle does not own the shell's handle, so a copy is returned and
+            // the handle destroyed.
+            Icon _Icon = (Icon)Icon.FromHandle(_SHFILEINFO.hIcon).Clone();
+
+            DestroyIcon(_SHFILEINFO.hIcon);
+
+            return _Icon;
 
         }
 

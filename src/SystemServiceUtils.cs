@@ -361,8 +361,9 @@ public static class SystemServiceUtils
 
                 controller.Start();
 
-                // There is no timeout, so this blocks until the service reaches Running.
-                controller.WaitForStatus(ServiceControllerStatus.Running);
+                // A service that has not reached Running within 30 seconds makes this throw, and so
+                // the call returns false.
+                controller.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(30));
 
             }
 

@@ -180,9 +180,10 @@ namespace CommonUtils
             }
             catch (Exception ex)
             {
-                // Failures are logged and not rethrown, so callers cannot tell a failed extraction
-                // from a complete one.
+                // Failures are logged and rethrown, so callers can tell a failed extraction from a
+                // complete one.
                 Log.Write(Log.LogType.Err, ex, "文件解压出错", "");
+                throw;
             }
         }
 
@@ -250,9 +251,10 @@ namespace CommonUtils
                     return;
                 }
                     
-                // The call blocks until 7-Zip exits; its exit code is not read, so msg stays empty
-                // even when archiving fails.
+                // The call blocks until 7-Zip exits; a non-zero exit code is put in msg, which
+                // stays empty when archiving succeeds.
                 process.WaitForExit();
+                if (process.ExitCode != 0) msg = "7z.exe 压缩出错,退出码:" + process.ExitCode;
                 process.Close();
             }
             else

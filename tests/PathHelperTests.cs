@@ -11,6 +11,7 @@ namespace CommonUtils.Tests
             Assert.Equal(@"C:\a\x\y", PathHelper.RelativeToAbsolutePath(@"C:\a\b\c", @"..\..\x\y"));
             Assert.Equal(@"C:\App\log\progress", PathHelper.RelativeToAbsolutePath(@"C:\App\log", "progress"));
             Assert.Equal(@"C:\x\y", PathHelper.RelativeToAbsolutePath(@"C:\a\b", @"\x\y"));
+            Assert.Equal(@"C:\a\c\my file.txt", PathHelper.RelativeToAbsolutePath(@"C:\a\b", @"..\c\my file.txt"));
         }
 
         [Fact]

@@ -25,10 +25,11 @@ namespace CommonUtils.Tests
         }
 
         [Fact]
-        public void UnknownRootIsNull_AndAMissingSubkeyIsNotAnErrorWhenAskedSo()
+        public void UnknownRootIsNull_AMissingSubkeyIsNotAnErrorWhenAskedSo_AndAMissingValueIsNull()
         {
             Assert.Null(RegTabelHelper.OpenRegRootKey("HKXX"));
             Assert.True(RegTabelHelper.DeleteRegSubKey(Registry.CurrentUser, @"Software\NoSuchKey", false));
+            Assert.Null(RegTabelHelper.GetKeyValue(Registry.CurrentUser, "NoSuchValue"));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace CommonUtils.Tests
@@ -9,13 +10,17 @@ namespace CommonUtils.Tests
     public class ShellTests
     {
         [Fact]
-        public void CmdLineExecution_ReturnsWhatTheCommandPrinted_AndRunsInTheWorkingFolder()
+        public void CmdLineExecution_ReturnsWhatTheCommandPrinted_RunsInTheWorkingFolder_AndSurvivesMuchStandardError()
         {
             Assert.Contains("hi", CmdLineExecutionHelper.CmdLineExecution("echo hi"));
 
             string dir = TestDir.New();
             CmdLineExecutionHelper.CmdLineExecution("echo hi> out.txt", dir);
             Assert.Equal("hi", File.ReadAllText(Path.Combine(dir, "out.txt")).Trim());
+
+            var loud = Task.Run(() => CmdLineExecutionHelper.CmdLineExecution("head -c 200000 /dev/zero >&2; echo done"));
+            Assert.True(loud.Wait(30000), "a command writing much to standard error hung");
+            Assert.Contains("done", loud.Result);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ namespace CommonUtils.Tests
     public class ZipHelperTests
     {
         [Fact]
-        public void InZipThenUnZip_RestoresFilesBesideTheArchive_EmptyFileIncluded_AndReportsProgress()
+        public void InZipThenUnZip_RestoresFilesBesideTheArchive_EmptyFileIncluded_ReportsProgress_AndThrowsForAMissingArchive()
         {
             string dir = TestDir.New();
             string src = Path.Combine(dir, "src");
@@ -37,6 +37,7 @@ namespace CommonUtils.Tests
             Assert.Equal("", File.ReadAllText(Path.Combine(unpacked, "e.txt")));
             Assert.Equal("bbb", File.ReadAllText(Path.Combine(unpacked, "sub", "b.txt")));
             Assert.Equal(new[] { "a.txt", "b.txt" }, reported.OrderBy(f => f));
+            Assert.Throws<FileNotFoundException>(() => ZipHelper.UnZip(Path.Combine(dir, "none.zip")));
         }
 
         [Fact]

@@ -56,11 +56,11 @@ namespace CommonUtils
 
                                                (uint)Marshal.SizeOf(_SHFILEINFO),
 
-                                               (uint)(0x100 |   // SHGFI_ICON
+                                               (uint)(SHGFI.SHGFI_ICON |
 
-                                                      0x0 |     // SHGFI_LARGEICON
+                                                      SHGFI.SHGFI_LARGEICON |
 
-                                                      0x10));   // SHGFI_USEFILEATTRIBUTES
+                                                      SHGFI.SHGFI_USEFILEATTRIBUTES));
 
 
 
@@ -104,7 +104,7 @@ namespace CommonUtils
 
                                                (uint)Marshal.SizeOf(_SHFILEINFO),
 
-                                               (uint)0x100);    // SHGFI_ICON
+                                               (uint)SHGFI.SHGFI_ICON);
 
 
 

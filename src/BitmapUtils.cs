@@ -69,9 +69,6 @@ namespace CommonUtils
                 Console.WriteLine(e.StackTrace);
                 return null;
             }
-            finally
-            {
-            }
         }
 
     }

@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 
 using System.Drawing;
 
-using System.Windows.Forms;
-
 
 
 namespace CommonUtils
